@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class ChangePre : MonoBehaviour {
+    // ステージを切り替えるスクリプト
+    bool inVisible; //カメラに映っていなければTrue
+    int tmpNum; //一時格納用int型
+    bool isItem; //アイテムならTrue
+
+	void Start () {
+        inVisible = true; //オブジェクトを作った直後はカメラに映っていない
+        // Stage number at the moment this object was created, compared each frame to spot a stage
+        // change.
+        tmpNum = SysControll.GetInstance().StageNum;
+        // Any name containing "GroundObj" sets isItem.
+        if(name.IndexOf("GroundObj") != -1)
+        {
+            isItem = true;
+        }
+        else
+        {
+            isItem = false;
+        }
+	}
+	
+	void Update ()
+    {
+        //カメラに一度も映っておらず、今のステージと前のステージが違ったら
+        if(inVisible && tmpNum != SysControll.GetInstance().StageNum)
+        {
+            //"(Clone)"を消したGameObjectの名前を取得
+            string resourceName = name.Substring(0, name.Length - 7);
+
+            // Items are destroyed with no replacement.
+            if (isItem)
+            {
+            }
+            else
+            {
+                SysControll.GetInstance().ChangeGround(resourceName, transform.position, transform.rotation);
+            }
+            //要素を削除
+            Destroy(gameObject);
+        }
+	}
+
+    //オブジェクトがカメラに映る瞬間に呼ばれる
+    void OnBecameVisible()
+    {
+        inVisible = false; //カメラに映ることがあればinVisibleをfalseに
+    }
+}
