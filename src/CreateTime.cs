@@ -43,11 +43,11 @@ public class CreateTime : MonoBehaviour {
         switch(action)
         {
             //押されたら
-            case CrossInput.Action.Begun:
+            case CrossInput.Action.Began:
                 //ボタンを押したときにオブジェクトの上に指がない時
                 if(SysControll.GetInstance().LineCreate == true)
                 {
-                    // Begun always charges 8, even with the gauge already at 0.
+                    // Began always charges 8, even with the gauge already at 0.
                     mouseDownInObj = false;
                     //ラインを生成する時間を引く
                     timeLimit -= 8;
