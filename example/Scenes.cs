@@ -47,11 +47,14 @@ public static class Scenes
         Engine.Asset("BGM/Login-022417", new AudioClip("Login-022417"));
     }
 
-    /// <summary>A prefab with a sprite, a box and, unless None, an Item of the given type.</summary>
+    /// <summary>A prefab with a blank sprite named by its path, a box and, unless None, an Item of
+    /// the given type.</summary>
     static GameObject Block(string path, string name, Vector2 size, Item.ItemType type)
     {
         var prefab = Engine.Prefab(name);
-        prefab.AddComponent<SpriteRenderer>();
+        var sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+        sprite.name = path;
+        prefab.AddComponent<SpriteRenderer>().sprite = sprite;
         prefab.AddComponent<BoxCollider2D>().size = size;
         if (type != Item.ItemType.None) Set(prefab.AddComponent<Item>(), "itemType", type);
         prefab.AddComponent<Destroy>();
@@ -144,6 +147,7 @@ public static class Scenes
 
         Managers();
         var pen = Make("Pen");
+        pen.transform.position = new Vector3(0, 20, 0);
         With<PenManager>(pen);
         With<Rigidbody2D>(pen).isKinematic = true;
         var penBox = With<BoxCollider2D>(pen);

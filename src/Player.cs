@@ -140,13 +140,6 @@ public class Player : MonoBehaviour
             jumpFlag = false;
         }
 
-        if (jumpFlag && animCtrl.GetBool("IsGround"))
-        {
-            // Starts a jump only from the ground; the ground check below then sets downSpeed to 0
-            // while still touching.
-            downSpeed = 7f;
-        }
-
         // 地上にいるか判定
         bool isGrounded = rb.IsTouching(contactGroundTouch);
         if (isGrounded)
@@ -159,6 +152,13 @@ public class Player : MonoBehaviour
             animCtrl.SetBool("IsGround", false); // "IsGround" = false
             // Gravity is per frame, not per second, so the fall rate depends on frame rate.
             downSpeed += -0.3f;
+        }
+
+        if (jumpFlag && animCtrl.GetBool("IsGround"))
+        {
+            // Starts a jump only from the ground, after the ground check so that it is not reset
+            // to 0 while still touching.
+            downSpeed = 7f;
         }
 
         // 前にいるか判定

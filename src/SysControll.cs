@@ -489,9 +489,9 @@ public class SysControll : MonoBehaviour
                     continue;
                 }
 
-                // Removes only the last one or two transforms in hierarchy order, which are the
-                // most recent lines.
-                if (count + 2 == createLineTrans.Length || count + 1 == createLineTrans.Length)
+                // Removes only the second-to-last transform in hierarchy order: the most recent
+                // drawn line, as the last one is the fresh line waiting to be drawn.
+                if (count + 1 == createLineTrans.Length)
                 {
                     // 生成した線を消す
                     Destroy(tran.gameObject);
