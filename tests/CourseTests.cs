@@ -56,15 +56,28 @@ public class CourseTests
     }
 
     [Fact]
-    public void AtFourHundredMetresBackgroundMusicAndStageMoveOnAndUnseenGroundTurnsIntoTheNewStages()
+    public void AtFourHundredMetresBackgroundMusicAndStageMoveOnAndGroundOutOfViewTurnsIntoTheNewStages()
     {
         Game.Load("Main");
         Game.Freeze(2);
         Game.Frames(1);
-        Game.Hero.transform.position = new Vector3(400, 20, 0);
-        Game.Frames(2);
+        var blocks = Game.Children("GroundObjects").Where(IsBlock).ToArray();
+        var unseen = blocks.Where(t => t.position.x - t.GetComponent<BoxCollider2D>().size.x / 2 > 9.5f).Select(t => t.position).ToArray();
+        Assert.NotEmpty(unseen);
+        Game.Hero.transform.position = new Vector3(399, 20, 0);
+        var inView = Game.Spawn("Stage1/Ground1", 400, -12);
+        inView.transform.SetParent(GameObject.Find("GroundObjects").transform);
+        Game.Frames(1);
+        Game.Hero.transform.position = new Vector3(399.96f, 20, 0);
+        Game.Frames(1);
         Assert.Equal(2, SysControll.GetInstance().StageNum);
-        Assert.All(Game.Children("GroundObjects"), t => Assert.StartsWith(IsBlock(t) ? "Stage2/" : "Items/GroundObj2-", t.GetComponent<SpriteRenderer>().sprite.name));
+        bool Turned(Vector3 p) => Game.Children("GroundObjects").Any(t => t.position.Equals(p) && t.GetComponent<SpriteRenderer>().sprite.name.StartsWith("Stage2/"));
+        Assert.All(unseen, p => Assert.True(Turned(p)));
+        Game.Frames(1);
+        Assert.All(blocks.Select(t => t.position), p => Assert.True(Turned(p)));
+        Assert.True(inView != null);
+        Assert.Equal("Stage1/Ground1", inView.GetComponent<SpriteRenderer>().sprite.name);
+
         Game.Frames(110);
         Assert.Same(Resources.Load("Images/BackGround2"), Game.Find<Image>("StageBackGround").sprite.texture);
         Assert.Equal("Stage2", BGMManager.GetInstance().MainAudioSource.clip.name);
