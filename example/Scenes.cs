@@ -63,7 +63,7 @@ public static class Scenes
     }
 
     /// <summary>Sets a field as the inspector does, private [SerializeField] ones included.</summary>
-    public static void Set(object target, string field, object value) =>
+    static void Set(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 
     static GameObject Make(string name, GameObject parent = null)

@@ -49,7 +49,7 @@ static class Game
     }
 
     public static GameObject Spawn(string path, float x, float y) =>
-        (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
+        (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity, null);
 
     public static Transform[] Children(string name)
     {

@@ -72,13 +72,8 @@ namespace UnityEngine
             Engine.Live().SelectMany(go => go.components)
                 .FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null);
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
             Clone(original, parent, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Clone(original, null, (position, rotation));
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent)
             where T : Object => Clone(original, parent, (position, rotation));
@@ -147,8 +142,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool active = true, asset, kept, visible;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) { }
 
         internal GameObject(string name, bool asset)
@@ -161,7 +154,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; private set; }
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
@@ -244,7 +236,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         [NonSerialized] internal bool awoken, started;
-        public bool enabled = true;
     }
 
     public class MonoBehaviour : Behaviour

@@ -109,7 +109,7 @@ namespace UnityEngine
         static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         static IEnumerable<Collider2D> All() =>
-            Engine.Live().SelectMany(go => go.components.OfType<Collider2D>()).Where(c => c.enabled);
+            Engine.Live().SelectMany(go => go.components.OfType<Collider2D>());
 
         internal static IEnumerable<Collider2D> Solid() => All().Where(c => !c.isTrigger);
 
@@ -175,7 +175,7 @@ namespace UnityEngine
         /// least overlap, zeroing that part of its velocity.</summary>
         static void PushOut(Rigidbody2D rb)
         {
-            foreach (var own in rb.GetComponents<Collider2D>().Where(c => !c.isTrigger && c.enabled))
+            foreach (var own in rb.GetComponents<Collider2D>().Where(c => !c.isTrigger))
             {
                 foreach (var other in Solid().Where(c => c.gameObject != rb.gameObject).ToList())
                 {
