@@ -120,7 +120,7 @@ public class CourseTests
         Game.Frames(600);
         Assert.False(Game.Hero.GetComponent<Player>().PowerMode);
         Assert.False(Game.Hero.GetComponent<ParticleSystem>().isPlaying);
-        Game.Spawn("Items/GroundObj1-1", Game.Hero.transform.position.x, 0);
+        Game.Spawn("Items/Obj7", Game.Hero.transform.position.x, 0);
         Game.Frames(2);
         Assert.NotNull(GameObject.Find("GameOverButtonsCanvas"));
     }
