@@ -9,8 +9,6 @@ public class DrawTests
     static Vector2[] Path(GameObject line) =>
         (Vector2[])typeof(PolygonCollider2D).GetField("path", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(line.GetComponent<PolygonCollider2D>());
 
-    static bool Playing(int source) => SEManager.GetInstance().GetComponents<AudioSource>()[source].isPlaying;
-
     [Fact]
     public void DraggingDrawsAStripTenUnitsRightOfTheFingerAndReleaseMakesItABody()
     {
@@ -26,7 +24,7 @@ public class DrawTests
         Game.Frames(1);
         Game.Mouse(-7.5f, 1, true);
         Game.Frames(1);
-        Assert.True(Playing(1) || Playing(2) || Playing(3));
+        Assert.True(Game.Playing(1) || Game.Playing(2) || Game.Playing(3));
         var v = line.GetComponent<MeshFilter>().sharedMesh.vertices;
         Assert.Equal(6, v.Length);
         Assert.Equal(finger.x + 10, v[0].x, 3);
@@ -39,7 +37,7 @@ public class DrawTests
         Assert.NotNull(line.GetComponent<Rigidbody2D>());
         Assert.Equal(new Vector2[] { v[0], v[2], v[4], v[5], v[3], v[1] }, Path(line));
         Assert.True(line.GetComponent<Destroy>().HasCollider);
-        Assert.False(Playing(1) || Playing(2) || Playing(3));
+        Assert.False(Game.Playing(1) || Game.Playing(2) || Game.Playing(3));
         Assert.Equal(2, Game.Lines.Length);
         Assert.NotNull(Game.Lines[1].GetComponent<Line>());
 

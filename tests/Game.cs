@@ -9,9 +9,11 @@ using UnityEngine.SceneManagement;
 
 static class Game
 {
+    static readonly string prefs = Path.Combine(Path.GetTempPath(), "runner-tests-" + Environment.ProcessId + ".txt");
+
     static Game()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "runner-tests-" + Environment.ProcessId + ".txt"));
+        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs);
         Scenes.Register();
     }
 
@@ -50,6 +52,12 @@ static class Game
 
     public static GameObject Spawn(string path, float x, float y) =>
         (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity, null);
+
+    /// <summary>What PlayerPrefs.Save last wrote.</summary>
+    public static string SavedPrefs => File.ReadAllText(prefs);
+
+    /// <summary>Whether SEManager's audio source at that index is playing.</summary>
+    public static bool Playing(int source) => SEManager.GetInstance().GetComponents<AudioSource>()[source].isPlaying;
 
     public static Transform[] Children(string name)
     {

@@ -28,7 +28,7 @@ public class GameOverTests
 
         FallAt(12.5f);
         Assert.Equal("NEW RECORD 12.5m", Game.Find<Text>("GameOverScore").text);
-        Assert.Contains("HighScore=12.5", File.ReadAllText(System.Environment.GetEnvironmentVariable("PLAYERPREFS_PATH")));
+        Assert.Contains("HighScore=12.5", Game.SavedPrefs);
 
         FallAt(5);
         Assert.Equal("Score 5m", Game.Find<Text>("GameOverScore").text);
@@ -89,7 +89,7 @@ public class GameOverTests
         Game.Run("click Retry");
         Assert.Equal("Main", Engine.SceneName);
         Assert.Equal(1, Time.timeScale);
-        Assert.True(SEManager.GetInstance().GetComponents<AudioSource>()[0].isPlaying);
+        Assert.True(Game.Playing(0));
 
         FallAt(5);
         Game.Frames(62);

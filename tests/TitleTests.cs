@@ -27,7 +27,7 @@ public class TitleTests
         Game.Run("click StartButton");
         Assert.Equal("Main", Engine.SceneName);
         Assert.Equal(1, Time.timeScale);
-        Assert.True(SEManager.GetInstance().GetComponents<AudioSource>()[0].isPlaying);
+        Assert.True(Game.Playing(0));
         Assert.NotNull(GameObject.Find("Player"));
     }
 
@@ -44,7 +44,7 @@ public class TitleTests
         Assert.All(SEManager.GetInstance().GetComponents<AudioSource>(), source => Assert.Equal(0.2f, source.volume));
         Game.Run("click BackButton");
         Assert.Null(GameObject.Find("OptionUI"));
-        Assert.Contains("SEVolume=0.2", File.ReadAllText(System.Environment.GetEnvironmentVariable("PLAYERPREFS_PATH")));
+        Assert.Contains("SEVolume=0.2", Game.SavedPrefs);
 
         Game.Load("Title");
         Game.Run("click OptionButton");
