@@ -30,9 +30,10 @@ public class ChangePre : MonoBehaviour {
             //"(Clone)"を消したGameObjectの名前を取得
             string resourceName = name.Substring(0, name.Length - 7);
 
-            // Items are destroyed with no replacement.
             if (isItem)
             {
+                float tmpYHalf = GetComponent<BoxCollider2D>().size.y * transform.localScale.y / 2;
+                SysControll.GetInstance().ChangeGroundItem(resourceName, transform.position, transform.rotation, tmpYHalf);
             }
             else
             {

@@ -67,6 +67,8 @@ public class CourseTests
         Game.Hero.transform.position = new Vector3(399, 20, 0);
         var inView = Game.Spawn("Stage1/Ground1", 400, -12);
         inView.transform.SetParent(GameObject.Find("GroundObjects").transform);
+        Game.Spawn("Items/GroundObj1-2", 30, -11).transform.SetParent(GameObject.Find("GroundObjects").transform);
+        var items = Game.Children("GroundObjects").Where(t => !IsBlock(t) && t.position.x > 10).Select(t => (t.name, t.position)).ToArray();
         Game.Frames(1);
         Game.Hero.transform.position = new Vector3(399.96f, 20, 0);
         Game.Frames(1);
@@ -77,6 +79,8 @@ public class CourseTests
         Assert.All(blocks.Select(t => t.position), p => Assert.True(Turned(p)));
         Assert.True(inView != null);
         Assert.Equal("Stage1/Ground1", inView.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.DoesNotContain(Game.Children("GroundObjects"), t => t.name.StartsWith("GroundObj1-") && t.position.x > 10);
+        Assert.All(items, i => Assert.Contains(Game.Children("GroundObjects"), t => t.name == "GroundObj2" + i.name.Substring(10) && (t.position - i.position).magnitude < 1e-4f));
 
         Game.Frames(110);
         Assert.Same(Resources.Load("Images/BackGround2"), Game.Find<Image>("StageBackGround").sprite.texture);
