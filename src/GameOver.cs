@@ -80,8 +80,9 @@ public class GameOver : MonoBehaviour
     }
     public void Continue()
     {
-        // Passes a new enumerator, so a StopGame already running is not stopped by this.
-        StopCoroutine(StopGame());
+        // Stops a StopGame still running, so it does not freeze time and show an ad after the
+        // continue.
+        StopAllCoroutines();
     }
     /// <summary>
     /// GameOverメソッド

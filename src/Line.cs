@@ -96,7 +96,7 @@ public class Line : MonoBehaviour
     {
         // stopScript lets a pooled line stay idle without reading input.
         if (Time.timeScale == 0 || stopScript) return;
-        if (onDelete) ChangeObject();
+        if (onDelete) { ChangeObject(); return; }
 
         //時間を再生時間内か再生時間外かを取得
         if (ct.TimeManager())

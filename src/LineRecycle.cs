@@ -59,6 +59,7 @@ public class LineRecycle : MonoBehaviour
         if (onRecycle)
         {
             gameObject.SetActive(false);
+            destroyFlag = false;
             line.StopScript = false;
         }
     }

@@ -150,8 +150,8 @@ public class Player : MonoBehaviour
         else
         { // 空中にいるとき
             animCtrl.SetBool("IsGround", false); // "IsGround" = false
-            // Gravity is per frame, not per second, so the fall rate depends on frame rate.
-            downSpeed += -0.3f;
+            // Gravity of 0.3 a frame at 60 frames a second, scaled by the frame's length.
+            downSpeed += -0.3f * 60 * Time.deltaTime;
         }
 
         if (jumpFlag && animCtrl.GetBool("IsGround"))

@@ -51,7 +51,7 @@ public class Player2 : MonoBehaviour
         // ゲームオーバーの時の処理
         if (gameOver)
         {
-            // Velocity is zeroed every frame because FixedUpdate keeps reapplying the run speed.
+            // Velocity is zeroed; FixedUpdate no longer applies the run speed while gameOver is set.
             rb.velocity = Vector2.zero;
             return;
         }
@@ -130,6 +130,7 @@ public class Player2 : MonoBehaviour
     /// </summary>
     private void FixedUpdate()
     {
+        if (gameOver) return;
         // Only x is overwritten, so gravity and jump force on y are kept.
         rb.velocity = new Vector2(maxRunningSpeed, rb.velocity.y);
     }

@@ -122,9 +122,15 @@ public class StopPlayer : MonoBehaviour
             // Timeに左右されない時間待機
             yield return new WaitForSecondsRealtime(1.0f);
         }
+        // A pause during the last count holds the game over until the game resumes.
+        while (Time.timeScale == 0f)
+        {
+            yield return null;
+        }
         // カウントアニメーションの終了
         countDownAnim.SetBool("CountDown", false);
-        // Reached only if the stop was never cleared: 2 s plus 3 s of real time in total.
+        // Reached only if the stop was never cleared: 2 s plus 3 s of real time, and not while
+        // paused.
         GameOver.GetInstance().GlobalStopGame();
     }
 }

@@ -490,8 +490,9 @@ public class SysControll : MonoBehaviour
                 }
 
                 // Removes only the second-to-last transform in hierarchy order: the most recent
-                // drawn line, as the last one is the fresh line waiting to be drawn.
-                if (count + 1 == createLineTrans.Length)
+                // drawn line, as the last one is the fresh line waiting to be drawn. A lone line is
+                // removed and made anew below.
+                if (count + 1 == createLineTrans.Length || createLineCheck)
                 {
                     // 生成した線を消す
                     Destroy(tran.gameObject);
@@ -511,6 +512,9 @@ public class SysControll : MonoBehaviour
             // 生成した線を消したらカウントリセット＆線を生成できるようにする
             CreateLineManager.GetInstance().GlobalCreateObject();
         }
+        // ボム使用回数を1減らし、残りボム数UIを非アクティブにする
+        bombCount--;
+        GameObject.Find("Bomb" + (bombCount + 1)).SetActive(false);
     }
 
     public void StopTimeItem(GameObject other)
@@ -541,6 +545,11 @@ public class SysControll : MonoBehaviour
             countDownUI.GetComponent<Text>().text = i.ToString();
             // Timeに左右されない時間待機
             yield return new WaitForSecondsRealtime(1.0f);
+        }
+        // A pause during the last count holds the player until the game resumes.
+        while (Time.timeScale == 0f)
+        {
+            yield return null;
         }
         countDownUI.SetActive(false);
         player.GetComponent<Player>().GameOver = false;

@@ -98,6 +98,12 @@ public class DrawTests
         Assert.Null(second == null ? null : second);
         Assert.Equal(new[] { first.transform, fresh }, Game.Lines);
         Assert.NotNull(fresh.GetComponent<Line>());
+
+        // With only the fresh line, one fresh line is left.
+        Game.Load("Main");
+        Game.Run("fire");
+        Game.Frames(1);
+        Assert.NotNull(Game.Lines.Single().GetComponent<Line>());
     }
 
     [Fact]
@@ -127,5 +133,18 @@ public class DrawTests
         pooled[1].GetComponent<LineRecycle>().Recycle();
         Assert.True(pooled[1].gameObject.activeSelf);
         Assert.Same(pooled[0].gameObject, pool.GetObject());
+
+        // Seen, out of view for 7 s and taken back; handed out again and seen, it stays out.
+        pooled[0].position = new Vector3(100, 0, 0);
+        Game.Frames(1);
+        pooled[0].position = Vector3.zero;
+        Game.Frames(1);
+        pooled[0].position = new Vector3(100, 0, 0);
+        Game.Frames(422);
+        Assert.False(pooled[0].gameObject.activeSelf);
+        Assert.Same(pooled[0].gameObject, pool.GetObject());
+        pooled[0].position = Vector3.zero;
+        Game.Frames(2);
+        Assert.True(pooled[0].gameObject.activeSelf);
     }
 }

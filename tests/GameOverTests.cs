@@ -57,6 +57,21 @@ public class GameOverTests
         button.GetComponent<ClickEvent>().GameOverContinue();
         Assert.Equal(0, Game.Hero.transform.position.y);
         Assert.Null(GameObject.Find("CountDown"));
+
+        // Continued during the game-over animation, then paused in the last count.
+        FallAt(5);
+        Game.Frames(10);
+        player = Game.Hero.GetComponent<Player>();
+        SysControll.GetInstance().continueButton.GetComponent<ClickEvent>().GameOverContinue();
+        Game.Frames(125);
+        Assert.Equal(1, Time.timeScale);
+        Game.Run("click PauseButton");
+        Game.Frames(60);
+        Assert.Equal("1", Game.Find<Text>("CountDown").text);
+        Game.Run("click Resume");
+        Game.Frames(1);
+        Assert.Null(GameObject.Find("CountDown"));
+        Assert.False(player.GameOver);
     }
 
     [Fact]

@@ -44,6 +44,19 @@ public class RunTests
         Assert.Null(GameObject.Find("GameOverButtonsCanvas"));
         Game.Frames(130);
         Assert.NotNull(GameObject.Find("GameOverButtonsCanvas"));
+
+        // A pause in the last count holds the end of the run until the game resumes.
+        Game.Load("Main");
+        Game.Clear();
+        Game.Spawn("Stage1/Ground1", 2.5f, 0);
+        Game.Frames(250);
+        Assert.Equal("1", Game.Find<Text>("CountDown").text);
+        Game.Run("click PauseButton");
+        Game.Frames(120);
+        Assert.Null(GameObject.Find("GameOverButtonsCanvas"));
+        Game.Run("click Resume");
+        Game.Frames(1);
+        Assert.NotNull(GameObject.Find("GameOverButtonsCanvas"));
     }
 
     [Fact]
@@ -69,6 +82,12 @@ public class RunTests
         Game.Frames(20);
         Assert.True(runner.transform.position.y > 0.5f);
         Assert.True(StopPlayer.GetInstance().PlayerStop);
+
+        player2.GameOver = true;
+        Game.Frames(1);
+        var x = runner.transform.position.x;
+        Game.Frames(30);
+        Assert.Equal(x, runner.transform.position.x, 3);
     }
 
     [Fact]
