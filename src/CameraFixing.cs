@@ -17,11 +17,11 @@ public class CameraFixing : MonoBehaviour {
 	
 	void Start ()
     {
-        // Negated half of the world x at the screen's left edge. With the left edge at x = -10, y
-        // = 5 and the camera moves to x = -2.5.
-        float y = -(GetComponent<Camera>().ScreenToWorldPoint(Vector3.zero).x / 2);
+        // Negated half of the world x at the screen's left edge. With the left edge at x = -10,
+        // offsetX = 5 and the camera moves to x = -2.5.
+        float offsetX = -(GetComponent<Camera>().ScreenToWorldPoint(Vector3.zero).x / 2);
         //カメラをイイ感じに画面左端に移動
-        transform.position = new Vector3(y - 7.5f,transform.position.y,transform.position.z);
+        transform.position = new Vector3(offsetX - 7.5f,transform.position.y,transform.position.z);
     }
 	
 	// Update is called once per frame

@@ -2,15 +2,15 @@ using UnityEngine;
 
 public class ChangePre : MonoBehaviour {
     // ステージを切り替えるスクリプト
-    bool inVisible; //カメラに映っていなければTrue
-    int tmpNum; //一時格納用int型
+    bool unseen; //カメラに映っていなければTrue
+    int createdStageNum; //作られた時のステージ番号
     bool isItem; //アイテムならTrue
 
 	void Start () {
-        inVisible = true; //オブジェクトを作った直後はカメラに映っていない
+        unseen = true; //オブジェクトを作った直後はカメラに映っていない
         // Stage number at the moment this object was created, compared each frame to spot a stage
         // change.
-        tmpNum = SysControll.GetInstance().StageNum;
+        createdStageNum = SysControll.GetInstance().StageNum;
         // Any name containing "GroundObj" sets isItem.
         if(name.IndexOf("GroundObj") != -1)
         {
@@ -25,7 +25,7 @@ public class ChangePre : MonoBehaviour {
 	void Update ()
     {
         //カメラに一度も映っておらず、今のステージと前のステージが違ったら
-        if(inVisible && tmpNum != SysControll.GetInstance().StageNum)
+        if(unseen && createdStageNum != SysControll.GetInstance().StageNum)
         {
             //"(Clone)"を消したGameObjectの名前を取得
             string resourceName = name.Substring(0, name.Length - 7);
@@ -47,6 +47,6 @@ public class ChangePre : MonoBehaviour {
     //オブジェクトがカメラに映る瞬間に呼ばれる
     void OnBecameVisible()
     {
-        inVisible = false; //カメラに映ることがあればinVisibleをfalseに
+        unseen = false; //カメラに映ることがあればunseenをfalseに
     }
 }

@@ -71,7 +71,7 @@ public class DistanceManager : MonoBehaviour
     /// ゲーム開始地点。
     /// *初期化に使用*
     /// </summary>
-    private float tmp;
+    private float startX;
     /// <summary>
     /// スコア
     /// *getter*
@@ -168,7 +168,7 @@ public class DistanceManager : MonoBehaviour
         chImage = false;
         finalBg = false;
         //初期化値を代入
-        tmp = hero.transform.position.x;
+        startX = hero.transform.position.x;
         image = bgUI.GetComponent<Image>();
         fade = fadeUI.GetComponent<Image>();
         alpha = fade.color.a;
@@ -177,7 +177,7 @@ public class DistanceManager : MonoBehaviour
     void Update()
     {
         // Rounded to one decimal place, e.g. start x 0.3 and current x 12.37 gives 12.1.
-        dis = (float)System.Math.Round((hero.transform.position.x - tmp), 1);
+        dis = (float)System.Math.Round((hero.transform.position.x - startX), 1);
 
         scoreBuilder.Append(dis);
         scoreBuilder.Append("m");

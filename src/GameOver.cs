@@ -91,8 +91,8 @@ public class GameOver : MonoBehaviour
     IEnumerator StopGame()
     {
         startGameOver = false;
-        Player tmp = FindObjectOfType(typeof(Player)) as Player;
-        tmp.GameOver = true;
+        Player player = FindObjectOfType(typeof(Player)) as Player;
+        player.GameOver = true;
         float score = DistanceManager.GetInstance().Dis;
 
         // Only a strictly higher score is stored, so a tie shows "Score".

@@ -20,7 +20,7 @@ public class Line : MonoBehaviour
     /// <summary>
     /// 描いた時間を表記する。使用済み
     /// </summary>
-    private CreateTime ct;
+    private CreateTime createTime;
     /// <summary>
     /// ペンの頂点
     /// </summary>
@@ -88,7 +88,7 @@ public class Line : MonoBehaviour
     void Start()
     {
         GameObject sys = GameObject.Find("SystemObject");
-        ct = sys.GetComponent<CreateTime>();
+        createTime = sys.GetComponent<CreateTime>();
     }
 
     // Update is called once per frame
@@ -99,7 +99,7 @@ public class Line : MonoBehaviour
         if (onDelete) { ChangeObject(); return; }
 
         //時間を再生時間内か再生時間外かを取得
-        if (ct.TimeManager())
+        if (createTime.TimeManager())
         {
             // クロスインプットの取得
             var action = CrossInput.GetAction();
@@ -155,7 +155,7 @@ public class Line : MonoBehaviour
                 ChangeObject();
             }
         }
-        else if (!ct.TimeManager())
+        else if (!createTime.TimeManager())
         {
             ChangeObject();
         }

@@ -38,9 +38,9 @@ public class SysControll : MonoBehaviour
     private float distance;
 
     /// <summary>一定の距離進んだらオブジェクト（床）を生成する</summary>
-    private Vector3 tmp;
+    private Vector3 lastGroundCreatePosition;
     /// <summary>一定の距離進んだら動かないオブジェクトを生成する</summary>
-    private float objCreateD;
+    private float lastItemCreateX;
     /// <summary>ボム使用可能回数</summary>
     private int bombCount = 3;
     /// <summary>ステージを進ませる処理用</summary>
@@ -154,9 +154,9 @@ public class SysControll : MonoBehaviour
         }
 
         // ゲームの開始地点。これを基準にオブジェクトの生成（削除を含む）場所を決める
-        tmp = hero.transform.position;
+        lastGroundCreatePosition = hero.transform.position;
         // Generation baselines start at the hero's spawn point.
-        objCreateD = hero.transform.position.x;
+        lastItemCreateX = hero.transform.position.x;
 
 
         // Prefabから親を取得する。本番用に実行時に親を求める
@@ -216,17 +216,17 @@ public class SysControll : MonoBehaviour
         }
 
         // プレイヤーが一定距離進んだら必要なオブジェクトの配置と不要なオブジェクトの入れ替えを行う
-        if (tmp.x + 5 <= hero.transform.position.x)
+        if (lastGroundCreatePosition.x + 5 <= hero.transform.position.x)
         {
             CreateGround();
-            tmp = hero.transform.position;
+            lastGroundCreatePosition = hero.transform.position;
         }
 
-        if (objCreateD + 4 <= hero.transform.position.x)
+        if (lastItemCreateX + 4 <= hero.transform.position.x)
         {
             CreateItem();
 
-            objCreateD = hero.transform.position.x;
+            lastItemCreateX = hero.transform.position.x;
         }
     }
 
