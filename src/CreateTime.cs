@@ -91,8 +91,8 @@ public class CreateTime : MonoBehaviour {
             case CrossInput.Action.None:
                 mouseDownInObj = false;
                 // Every step is a multiple of 4 starting from 400, so the refill stops at exactly
-                // 400.
-                if(timeLimit < 400)
+                // maxTimeLimit.
+                if(timeLimit < maxTimeLimit)
                 {
                     timeLimit += 4;
                 }

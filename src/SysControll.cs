@@ -268,7 +268,7 @@ public class SysControll : MonoBehaviour
             // 位置は変数に記録して、乱数でずらしてInstantiateする
             float y = Random.Range(-15.0f, -12.0f);
             // startPositionX moves by a random gap plus half the width to the centre, then by
-            // another half width at 716, so the next gap starts from this block's right edge.
+            // another half width below, so the next gap starts from this block's right edge.
             startPositionX += Random.Range(1.0f, screenHalfX / 2) + groundHalfX;
             // 計算して求めた座標をInstantiateで渡す
             Instantiate(prefab, new Vector2(startPositionX, y), prefab.transform.rotation, staticGroundObjectParent.transform);
@@ -339,11 +339,8 @@ public class SysControll : MonoBehaviour
     {
         // 条件を満たすprefabのパスを選択
         GameObject prefab = Resources.Load("Items/boostItem", typeof(GameObject)) as GameObject;
-        // 位置は変数に記録して、乱数でずらしてInstantiateする。多分初期の位置になる 
-        float x = pos.x;
-        float y = pos.y;
         // 計算して求めた座標をInstantiateで渡す
-        Instantiate(prefab, new Vector2(x, y), prefab.transform.rotation, itemObjectParent.transform);
+        Instantiate(prefab, pos, prefab.transform.rotation, itemObjectParent.transform);
     }
 
 
